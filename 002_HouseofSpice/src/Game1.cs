@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using System;
 using fernEngine.utils;
@@ -25,6 +24,27 @@ namespace House_of_Spice
 
         public static int gameCurState;
         public static bool gameStateFirstTimeEnter;
+
+        #region Game States
+        // values of gameCurState, one for each screen
+        public enum GameState
+        {
+            logoScreen = 1,
+            pressStartScreen = 2,
+            mainMenuScreen = 3,
+            levelSelectScreen = 4,
+            playerSelectScreen = 5,
+            gamePlayScreen = 6,
+            optionScreen = 7,
+            creditScreen = 8,
+        }
+
+        // int constants the screens assign to gameCurState
+        public static class gameType
+        {
+            public const int ScreenMenu = (int)GameState.mainMenuScreen;
+        }
+        #endregion
 
         public Game1()
         {

@@ -7,8 +7,6 @@ using Microsoft.Xna.Framework.Graphics;
 using System.Threading;
 using fernEngine.utils;
 using House_of_Spice.GamePlay.Level;
-using House_of_Spice.GamePlay.Item;
-using fernEngine.utils.file_native;
 using OSDaia;
 using House_of_Spice.GamePlay.Enemy;
 using House_of_Spice.GamePlay.Data;

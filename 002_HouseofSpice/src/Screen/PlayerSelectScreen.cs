@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using House_of_Spice.GamePlay;
 using House_of_Spice.MyGamePad;
-using fernEngine.mesh;
 
 
 namespace House_of_Spice.Screen

@@ -314,7 +314,8 @@ namespace fernEngine.physics
        Bump,
        Spec,
        BumpSpec,
-       CustomColor
+       CustomColor,
+       vertexLighting
    }
 
    public enum Technique
@@ -323,6 +324,9 @@ namespace fernEngine.physics
        Bump,
        CustomColor,
        Velvet,
-       BasicAlpha
+       BasicAlpha,
+       TextureColorLitMLT_Arr1,
+       TextureColorLitMLT_Arr1_AlphaBlen_NotRS,
+       Custom
    }
 }

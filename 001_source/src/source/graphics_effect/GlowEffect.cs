@@ -37,11 +37,11 @@ namespace fernEngine.MyEffect
                                         ResolveTexture2D resolveTarget, RenderTarget2D renderTarget1)
         {
             device.SetRenderTarget(0, renderTarget2);
-            SetBlurEffectParameters(factor / device.Viewport.Width, 0);           
+            SetBlurEffectParameters(GaussianBlur, factor / device.Viewport.Width, 0);           
             SpriteBatchHelper.DrawQuad(spriteBatch, renderTarget1.GetTexture(), GaussianBlur);
 
             device.SetRenderTarget(0, renderTarget1);
-            SetBlurEffectParameters(0, factor / device.Viewport.Height);            
+            SetBlurEffectParameters(GaussianBlur, 0, factor / device.Viewport.Height);            
             SpriteBatchHelper.DrawQuad(spriteBatch, renderTarget2.GetTexture(), GaussianBlur);
 
             device.SetRenderTarget(0, renderTarget2);
@@ -53,7 +53,7 @@ namespace fernEngine.MyEffect
             return renderTarget2.GetTexture();
         }        
 
-        void SetBlurEffectParameters(float dx, float dy)
+        internal static void SetBlurEffectParameters(Effect GaussianBlur, float dx, float dy)
         {
             // Look up the sample weight and offset effect parameters.
             EffectParameter weightsParameter, offsetsParameter;
@@ -116,7 +116,7 @@ namespace fernEngine.MyEffect
         /// Evaluates a single point on the Gaussian falloff curve.
         /// Used for setting up the blur filter weightings.
         /// </summary>
-        float ComputeGaussian(float n)
+        static float ComputeGaussian(float n)
         {
             float theta = 4;
 

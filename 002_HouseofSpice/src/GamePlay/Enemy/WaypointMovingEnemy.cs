@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using House_of_Spice.GamePlay.Data;
-using fernEngine.utils.animation;
 using fernEngine.camera;
 using fernEngine.physics;
 

@@ -2,8 +2,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using fernEngine.collision;
-using fernEngine.basicShape;
 using House_of_Spice.GamePlay.Data;
 using fernEngine.utils;
 using House_of_Spice.GamePlay.Enemy;

@@ -12,7 +12,6 @@ using House_of_Spice.GamePlay.Particle;
 using House_of_Spice.MyGamePad;
 using House_of_Spice.Screen;
 using House_of_Spice.GamePlay.Enemy;
-using House_of_Spice.GamePlay.Enemy.Ai;
 using House_of_Spice.Storage;
 
 namespace House_of_Spice.GamePlay.Weapon {
@@ -223,7 +222,7 @@ namespace House_of_Spice.GamePlay.Weapon {
                     continue;
                 }
                 disToEnemy = 0f;
-                if (((EnvModel)(waypointEnemy.movingEnemyWeapon[j])).RayBoundingSphereIntersection(pointerRay2, 1500, ref disToEnemy)) {
+                if (waypointEnemy.movingEnemyWeapon[j].RayBoundingSphereIntersection(pointerRay2, 1500, ref disToEnemy)) {
                     waypointEnemy.movingEnemyWeapon[j].isDead = true;
                     bullet.isAlive = false;
                     pointerRay2.Position.X = pointerRay2.Position.X +
@@ -244,7 +243,7 @@ namespace House_of_Spice.GamePlay.Weapon {
                 }
 
                 disToEnemy = 0f;
-                if (((EnvModel)(waypointEnemy.movingEnemies[j])).ModelRayTriangleCollision(pointerRay2,
+                if (waypointEnemy.movingEnemies[j].ModelRayTriangleCollision(pointerRay2,
                    ref disToEnemy, distanceCovered2, ref triNoColis)) {
                     if (disToEnemy <= distanceCovered2) {
                         pointerRay2.Position.X = pointerRay2.Position.X +

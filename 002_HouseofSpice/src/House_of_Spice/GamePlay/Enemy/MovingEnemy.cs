@@ -5,13 +5,11 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 
 using fernEngine.physics;
 using fernEngine.physics.skinnedModel;
 using fernEngine.utils;
-using fernEngine.light;
 using fernEngine.camera;
 
 using OSDaia.ShareData.AnimModel;

@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using House_of_Spice.Storage;
-using fernXboxEngine;
 using Microsoft.Xna.Framework.Media;
 using House_of_Spice.Screen;
 

@@ -51,7 +51,7 @@ namespace House_of_Spice.GamePlay.Enemy
         public override void Update(Camera camera, GameTime gameTime)
         {
             BoundingFrustum viewFrustum = camera.cameraSight;
-            XNAUtils.TransformBoundingSphere2(this.totalBoundingSphere, ref world, out tranSphere);
+            XNAUtils.TransformBoundingSphere2(this.totalBoundingSphere, ref world, ref tranSphere);
 
             ContainmentType type = viewFrustum.Contains(tranSphere);
             if (type == ContainmentType.Disjoint)

@@ -1,6 +1,5 @@
 using House_of_Spice.MyGamePad;
 using House_of_Spice.GamePlay.Data;
-using House_of_Spice.GamePlay.GameObject;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;

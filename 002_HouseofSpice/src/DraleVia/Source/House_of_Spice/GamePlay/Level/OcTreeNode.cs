@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using fernEngine.physics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using OSDaia.ShareData.TopDownView;
 using fernEngine;
 
 namespace House_of_Spice.GamePlay.Level

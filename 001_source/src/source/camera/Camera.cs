@@ -1,0 +1,32 @@
+using Microsoft.Xna.Framework;
+
+namespace fernEngine.camera
+{
+    /// <summary>
+    /// Base camera: view, projection, the frustum they make and the eye position.
+    /// </summary>
+    public class Camera
+    {
+        protected Game game;
+
+        #region Camera Fields
+
+        public Matrix view = Matrix.Identity;
+        public Matrix projection = Matrix.Identity;
+        public BoundingFrustum cameraSight = new BoundingFrustum(Matrix.Identity);
+        public Vector3 cameraPosition;
+
+        #endregion
+
+        protected Camera(Game game)
+        {
+            this.game = game;
+        }
+
+        // keep the frustum in step with view * projection
+        protected void UpdateCameraSight()
+        {
+            cameraSight.Matrix = view * projection;
+        }
+    }
+}

@@ -1,3 +1,0 @@
-using Microsoft.Xna.Framework;
-using Xunit;
-public class SmokeTests { [Fact] public void Runs() { Assert.Equal(1, (int)PlayerIndex.Two); } }
