@@ -190,8 +190,7 @@ namespace House_of_Spice.GamePlay
             
             MediaPlayer.Volume = 1f;
             MediaPlayer.IsRepeating = true;
-            if (!StorageManager.myConfig.SoundEnable)
-                MediaPlayer.IsMuted = true;
+            MediaPlayer.IsMuted = !StorageManager.myConfig.SoundEnable;
             MediaPlayer.Volume = 0.3f;
             MediaPlayer.Play(mySong);
 
