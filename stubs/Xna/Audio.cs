@@ -73,7 +73,6 @@ namespace Microsoft.Xna.Framework.Audio
         }
 
         public string Name { get; }
-        public bool IsPlaying => Is(CueState.Playing);
         public bool IsStopped => Is(CueState.Stopped);
         public bool IsDisposed => Is(CueState.Disposed);
 

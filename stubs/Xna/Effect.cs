@@ -28,7 +28,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin() { }
         public void End() { }
-        public void CommitChanges() { }
     }
 
     public sealed class EffectTechnique
@@ -64,33 +63,18 @@ namespace Microsoft.Xna.Framework.Graphics
         public EffectParameterCollection Elements => elements ?? (elements = new EffectParameterCollection(
             Enumerable.Range(0, elementCount).Select(i => new EffectParameter { Name = "" }).ToList()));
 
-        public void SetValue(bool value) => this.value = value;
-        public void SetValue(int value) => this.value = value;
         public void SetValue(float value) => this.value = value;
         public void SetValue(float[] value) => this.value = value.Clone();
         public void SetValue(Vector2 value) => this.value = value;
         public void SetValue(Vector2[] value) => this.value = value.Clone();
         public void SetValue(Vector3 value) => this.value = value;
-        public void SetValue(Vector3[] value) => this.value = value.Clone();
         public void SetValue(Vector4 value) => this.value = value;
-        public void SetValue(Vector4[] value) => this.value = value.Clone();
         public void SetValue(Matrix value) => this.value = value;
         public void SetValue(Matrix[] value) => this.value = value.Clone();
         public void SetValue(Texture value) => this.value = value;
 
-        public bool GetValueBoolean() => Get<bool>();
-        public int GetValueInt32() => Get<int>();
-        public float GetValueSingle() => Get<float>();
         public float[] GetValueSingleArray(int count) => GetArray<float>(count);
-        public Vector2 GetValueVector2() => Get<Vector2>();
-        public Vector2[] GetValueVector2Array(int count) => GetArray<Vector2>(count);
-        public Vector3 GetValueVector3() => Get<Vector3>();
-        public Vector4 GetValueVector4() => Get<Vector4>();
-        public Matrix GetValueMatrix() => Get<Matrix>();
-        public Matrix[] GetValueMatrixArray(int count) => GetArray<Matrix>(count);
-        public Texture2D GetValueTexture2D() => value as Texture2D;
 
-        T Get<T>() => value is T v ? v : default(T);
         T[] GetArray<T>(int count) => value is T[] a ? a.Take(count).ToArray() : new T[count];
     }
 

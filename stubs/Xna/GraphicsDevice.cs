@@ -61,7 +61,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 };
         }
 
-        public RenderTarget GetRenderTarget(int renderTargetIndex) => renderTargets[renderTargetIndex];
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget) { }
     }
 
@@ -104,8 +103,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool AlphaTestEnable { get; set; }
         public bool DepthBufferEnable { get; set; } = true;
         public bool DepthBufferWriteEnable { get; set; } = true;
-        public Blend SourceBlend { get; set; } = Blend.One;
-        public Blend DestinationBlend { get; set; } = Blend.Zero;
     }
 
     public sealed class TextureCollection
@@ -126,7 +123,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public SurfaceFormat BackBufferFormat { get; set; }
         public DepthFormat AutoDepthStencilFormat { get; set; }
         public MultiSampleType MultiSampleType { get; set; }
-        public int MultiSampleQuality { get; set; }
     }
 
     public class DisplayMode

@@ -7,7 +7,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum DepthFormat { Unknown = -1, Depth15Stencil1, Depth16, Depth24, Depth24Stencil4, Depth24Stencil8, Depth24Stencil8Single, Depth32 }
     public enum MultiSampleType { None, NonMaskable, TwoSamples, FourSamples, EightSamples }
     public enum CullMode { None, CullClockwiseFace, CullCounterClockwiseFace }
-    public enum Blend { Zero, One, SourceColor, InverseSourceColor, SourceAlpha, InverseSourceAlpha, DestinationAlpha, InverseDestinationAlpha, DestinationColor, InverseDestinationColor }
     [Flags] public enum ClearOptions { Target = 1, DepthBuffer = 2, Stencil = 4 }
     public enum DeviceType { Hardware, Reference, NullReference }
     [Flags] public enum TextureUsage { None = 0, Linear = 1, Tiled = 2, AutoGenerateMipMap = 4 }

@@ -10,17 +10,10 @@ namespace Microsoft.Xna.Framework
         public const float PiOver4 = (float)(Math.PI / 4);
         public const float TwoPi = (float)(Math.PI * 2);
 
-        public static float ToRadians(float degrees) => degrees * (Pi / 180f);
-        public static float ToDegrees(float radians) => radians * (180f / Pi);
         public static float Lerp(float value1, float value2, float amount) => value1 + (value2 - value1) * amount;
         public static float Clamp(float value, float min, float max) => value < min ? min : (value > max ? max : value);
         public static float Min(float value1, float value2) => value1 < value2 ? value1 : value2;
         public static float Max(float value1, float value2) => value1 > value2 ? value1 : value2;
 
-        public static float SmoothStep(float value1, float value2, float amount)
-        {
-            float t = Clamp(amount, 0f, 1f);
-            return Lerp(value1, value2, t * t * (3f - 2f * t));
-        }
     }
 }

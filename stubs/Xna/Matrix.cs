@@ -42,12 +42,6 @@ namespace Microsoft.Xna.Framework
             set { M21 = value.X; M22 = value.Y; M23 = value.Z; }
         }
 
-        public Vector3 Backward
-        {
-            get => new Vector3(M31, M32, M33);
-            set { M31 = value.X; M32 = value.Y; M33 = value.Z; }
-        }
-
         public Vector3 Forward
         {
             get => new Vector3(-M31, -M32, -M33);
@@ -87,25 +81,6 @@ namespace Microsoft.Xna.Framework
             return new Matrix(c, s, 0, 0, -s, c, 0, 0, 0, 0, 1, 0, 0, 0, 0, 1);
         }
 
-        public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
-        {
-            float x = axis.X, y = axis.Y, z = axis.Z;
-            float c = (float)Math.Cos(angle), s = (float)Math.Sin(angle), t = 1f - c;
-            return new Matrix(
-                t * x * x + c, t * x * y + s * z, t * x * z - s * y, 0,
-                t * x * y - s * z, t * y * y + c, t * y * z + s * x, 0,
-                t * x * z + s * y, t * y * z - s * x, t * z * z + c, 0,
-                0, 0, 0, 1);
-        }
-
-        public static Matrix CreateWorld(Vector3 position, Vector3 forward, Vector3 up)
-        {
-            Vector3 z = Vector3.Normalize(-forward);
-            Vector3 x = Vector3.Normalize(Vector3.Cross(up, z));
-            Vector3 y = Vector3.Cross(z, x);
-            return new Matrix(x.X, x.Y, x.Z, 0, y.X, y.Y, y.Z, 0, z.X, z.Y, z.Z, 0, position.X, position.Y, position.Z, 1);
-        }
-
         // View matrix: the camera looks down its -Z.
         public static Matrix CreateLookAt(Vector3 cameraPosition, Vector3 cameraTarget, Vector3 cameraUpVector)
         {
@@ -137,17 +112,6 @@ namespace Microsoft.Xna.Framework
         public static void CreateOrthographic(float width, float height, float zNearPlane, float zFarPlane, out Matrix result) =>
             result = CreateOrthographic(width, height, zNearPlane, zFarPlane);
 
-        public static Matrix CreateReflection(Plane value)
-        {
-            value.Normalize();
-            float a = value.Normal.X, b = value.Normal.Y, c = value.Normal.Z, d = value.D;
-            return new Matrix(
-                1 - 2 * a * a, -2 * a * b, -2 * a * c, 0,
-                -2 * a * b, 1 - 2 * b * b, -2 * b * c, 0,
-                -2 * a * c, -2 * b * c, 1 - 2 * c * c, 0,
-                -2 * a * d, -2 * b * d, -2 * c * d, 1);
-        }
-
         #endregion
 
         #region Operations
@@ -160,10 +124,6 @@ namespace Microsoft.Xna.Framework
         }
 
         public static void Invert(ref Matrix matrix, out Matrix result) => result = Invert(matrix);
-
-        public static Matrix Transpose(Matrix m) =>
-            new Matrix(m.M11, m.M21, m.M31, m.M41, m.M12, m.M22, m.M32, m.M42,
-                       m.M13, m.M23, m.M33, m.M43, m.M14, m.M24, m.M34, m.M44);
 
         public static Matrix Multiply(Matrix a, Matrix b) => new Matrix(
             a.M11 * b.M11 + a.M12 * b.M21 + a.M13 * b.M31 + a.M14 * b.M41,

@@ -21,12 +21,10 @@ namespace Microsoft.Xna.Framework.Graphics
             meshList.ForEach(mesh => mesh.Wire(boneList));
             Bones = new ModelBoneCollection(boneList);
             Meshes = new ModelMeshCollection(meshList);
-            Root = boneList.FirstOrDefault(bone => bone.Parent == null);
         }
 
         public ModelBoneCollection Bones { get; private set; }
         public ModelMeshCollection Meshes { get; private set; }
-        public ModelBone Root { get; private set; }
         public object Tag { get; set; }
 
         public void CopyAbsoluteBoneTransformsTo(Matrix[] destinationBoneTransforms)
@@ -35,32 +33,24 @@ namespace Microsoft.Xna.Framework.Graphics
             for (int i = 0; i < Bones.Count; i++) destinationBoneTransforms[i] = Absolute(Bones[i]);
         }
 
-        public void CopyBoneTransformsTo(Matrix[] destinationBoneTransforms)
-        {
-            for (int i = 0; i < Bones.Count; i++) destinationBoneTransforms[i] = Bones[i].Transform;
-        }
     }
 
     public sealed class ModelBone
     {
         [ContentSerializer(ElementName = "Parent")] int parentIndex = -1;
-        readonly List<ModelBone> children = new List<ModelBone>();
 
         ModelBone() { }
 
         internal void Wire(List<ModelBone> bones, int index)
         {
             Index = index;
-            Children = new ModelBoneCollection(children);
             if (parentIndex < 0) return;
             Parent = bones[parentIndex];
-            Parent.children.Add(this);
         }
 
         [ContentSerializer] public string Name { get; private set; }
         public int Index { get; private set; }
         public ModelBone Parent { get; private set; }
-        public ModelBoneCollection Children { get; private set; }
         public Matrix Transform { get; set; }
     }
 

@@ -16,14 +16,10 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 Zero => new Vector3();
         public static Vector3 One => new Vector3(1f, 1f, 1f);
-        public static Vector3 UnitX => new Vector3(1f, 0f, 0f);
-        public static Vector3 UnitY => new Vector3(0f, 1f, 0f);
-        public static Vector3 UnitZ => new Vector3(0f, 0f, 1f);
         public static Vector3 Up => new Vector3(0f, 1f, 0f);
         public static Vector3 Right => new Vector3(1f, 0f, 0f);
         public static Vector3 Left => new Vector3(-1f, 0f, 0f);
         public static Vector3 Forward => new Vector3(0f, 0f, -1f);
-        public static Vector3 Backward => new Vector3(0f, 0f, 1f);
 
         #endregion
 
@@ -58,25 +54,12 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 Lerp(Vector3 value1, Vector3 value2, float amount) => value1 + (value2 - value1) * amount;
 
-        public static Vector3 SmoothStep(Vector3 value1, Vector3 value2, float amount)
-        {
-            float t = MathHelper.Clamp(amount, 0f, 1f);
-            return Lerp(value1, value2, t * t * (3f - 2f * t));
-        }
-
         public static Vector3 CatmullRom(Vector3 value1, Vector3 value2, Vector3 value3, Vector3 value4, float amount)
         {
             float t2 = amount * amount, t3 = t2 * amount;
             return 0.5f * (2f * value2 + (value3 - value1) * amount
                 + (2f * value1 - 5f * value2 + 4f * value3 - value4) * t2
                 + (3f * value2 - value1 - 3f * value3 + value4) * t3);
-        }
-
-        public static Vector3 Hermite(Vector3 value1, Vector3 tangent1, Vector3 value2, Vector3 tangent2, float amount)
-        {
-            float t2 = amount * amount, t3 = t2 * amount;
-            return (2f * t3 - 3f * t2 + 1f) * value1 + (t3 - 2f * t2 + amount) * tangent1
-                + (3f * t2 - 2f * t3) * value2 + (t3 - t2) * tangent2;
         }
 
         #endregion
@@ -103,7 +86,6 @@ namespace Microsoft.Xna.Framework
 
         public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Min(a.Z, b.Z));
         public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(Math.Max(a.X, b.X), Math.Max(a.Y, b.Y), Math.Max(a.Z, b.Z));
-        public static Vector3 Negate(Vector3 value) => -value;
 
         public static Vector3 Add(Vector3 a, Vector3 b) => a + b;
         public static void Add(ref Vector3 a, ref Vector3 b, out Vector3 result) => result = a + b;
