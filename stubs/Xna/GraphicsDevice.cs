@@ -26,8 +26,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class GraphicsDevice
     {
-        readonly RenderTarget2D[] renderTargets = new RenderTarget2D[4];
-
         internal GraphicsDevice(PresentationParameters presentationParameters) { Reset(presentationParameters); }
 
         internal void Reset(PresentationParameters presentationParameters)
@@ -51,7 +49,6 @@ namespace Microsoft.Xna.Framework.Graphics
         // Setting target 0 resets the viewport to the whole target (the back buffer for null), as XNA 3.1 does.
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
         {
-            renderTargets[renderTargetIndex] = renderTarget;
             if (renderTargetIndex == 0)
                 Viewport = new Viewport
                 {
