@@ -10,6 +10,8 @@ using fernEngine.partical.ms.system;
 using fernEngine.physics;
 using fernEngine.physics.skinnedModel;
 using fernEngine.utils;
+using House_of_Spice.GamePlay.Particle;
+using OSDaia.ShareData.Particle;
 using Xunit;
 
 public class EngineTests
@@ -199,6 +201,63 @@ public class EngineTests
         Assert.Equal(4, system.ActiveParticleCount);
     }
 
+    [Fact]
+    public void LiveParticlesGoToTheDeviceAsPointSprites()
+    {
+        Game game = NewGame();
+        game.Content.RootDirectory = "Content";
+        CustomEffect01 smoke = new CustomEffect01(game, game.Content, new ParticleData { texture = "smoke", max = 4, duration = 1 });
+        smoke.SetCamera(Matrix.Identity, Matrix.Identity);
+        smoke.Draw(frame);
+        Assert.Null(game.GraphicsDevice.VertexDeclaration);          // nothing alive, nothing drawn
+        smoke.AddParticle(Vector3.Zero, Vector3.Up);
+        smoke.Draw(frame);                                          // the stand-in refuses a draw without a declaration
+        Assert.NotNull(game.GraphicsDevice.VertexDeclaration);
+        Assert.False(game.GraphicsDevice.RenderState.PointSpriteEnable);
+    }
+
+    #endregion
+
+    #region Glow and debug text, through the game's content
+
+    [Fact]
+    public void GlowCombinesTheBlurIntoItsOwnTarget()
+    {
+        Game game = NewGame();
+        game.Content.RootDirectory = "Content";
+        GraphicsDevice device = game.GraphicsDevice;
+        int width = device.PresentationParameters.BackBufferWidth, height = device.PresentationParameters.BackBufferHeight;
+        device.Viewport = new Viewport { Width = width / 2, Height = height / 2, MaxDepth = 1 };   // glow targets at half size
+        GlowEffect glow = new GlowEffect(game);
+        glow.Initialize();
+        glow.LoadContent(game.Content);
+        ResolveTexture2D scene = new ResolveTexture2D(device, width, height, 1, SurfaceFormat.Color);
+        RenderTarget2D blurred = new RenderTarget2D(device, width / 2, height / 2, 1, SurfaceFormat.Color);
+
+        Texture2D result = glow.GenGlowResult(new SpriteBatch(device), 2, scene, blurred);
+
+        Assert.NotSame(scene, result);
+        Assert.NotSame(blurred.GetTexture(), result);
+        Assert.Equal(width / 2, result.Width);
+        Assert.Equal(2f, game.Content.Load<Effect>("Effect/Combine").Parameters["glowFactor"].GetValueSingle());
+        Assert.Same(blurred.GetTexture(), device.Textures[1]);
+        Assert.Equal(width, device.Viewport.Width);                 // back on the back buffer
+    }
+
+    [Fact]
+    public void DebugMessageDrawsEveryAddedLine()
+    {
+        Game game = NewGame();
+        game.Content.RootDirectory = "Content";
+        DebugMessage debug = new DebugMessage(game.Content, new SpriteBatch(game.GraphicsDevice), game.GraphicsDevice);
+        DebugMessage.message = null;
+        DebugMessage.Add("enemies 3");
+        DebugMessage.Add("shots 12");
+        Assert.Equal("enemies 3\nshots 12\n", DebugMessage.message);
+        debug.DrawMessage();
+        debug.DrawMessage();                                        // its Begin and End pair up
+    }
+
     #endregion
 
     [Fact]
@@ -217,7 +276,7 @@ public class EngineTests
 
     class LookCamera : Camera
     {
-        public LookCamera(Game game, Vector3 position, Vector3 forward) : base(game)
+        public LookCamera(Game game, Vector3 position, Vector3 forward)
         {
             cameraPosition = position;
             view = Matrix.CreateLookAt(position, position + forward, Vector3.Up);

@@ -5,6 +5,8 @@ using House_of_Spice.cam;
 using House_of_Spice.GamePlay;
 using House_of_Spice.GamePlay.Data;
 using House_of_Spice.GamePlay.Level;
+using Microsoft.Xna.Framework.Graphics;
+using OSDaia;
 using OSDaia.ShareData.Level;
 using Xunit;
 
@@ -87,5 +89,20 @@ public class GameTests
         Assert.Equal(ContainmentType.Disjoint, camera.cameraSight.Contains(new Vector3(0, 10, 50)));
         AssertNear(Vector3.Forward, camera.GetCameraDirection);
         AssertNear(Vector3.Up, camera.GetCameraUp);
+    }
+
+    [Fact]
+    public void InstancedShadowsAreCastFromTheLight()
+    {
+        Game game = new Game();
+        new GraphicsDeviceManager(game).ApplyChanges();
+        game.Content.RootDirectory = "Content";
+        InstancedModel palms = game.Content.Load<InstancedModel>("Models/Level/Env/Instance/palm01-i");
+        palms.Initialize(game.GraphicsDevice);
+        Matrix light = Matrix.CreateLookAt(new Vector3(0, 100, 0), Vector3.Zero, Vector3.Forward);
+        palms.DrawInstances(new[] { Matrix.Identity }, light, true);
+        Effect effect = palms.model.Meshes[0].Effects[0];
+        Assert.Equal("ShadowMap", effect.CurrentTechnique.Name);
+        Assert.Equal(light, effect.Parameters["LightViewProj"].GetValueMatrix());
     }
 }

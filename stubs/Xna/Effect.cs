@@ -73,6 +73,8 @@ namespace Microsoft.Xna.Framework.Graphics
         public void SetValue(Matrix[] value) => this.value = value.Clone();
         public void SetValue(Texture value) => this.value = value;
 
+        public float GetValueSingle() => value is float f ? f : 0;
+        public Matrix GetValueMatrix() => value is Matrix m ? m : default;
         public float[] GetValueSingleArray(int count) => GetArray<float>(count);
 
         T[] GetArray<T>(int count) => value is T[] a ? a.Take(count).ToArray() : new T[count];

@@ -1,4 +1,4 @@
-// Stand-in for XNA 3.1 (see README): GraphicsDevice and its state (viewport, render targets, render state). No pixels.
+// Stand-in for XNA 3.1 (see README): GraphicsDevice and its state (viewport, render targets, render state, vertex declaration). No pixels.
 using System;
 using Microsoft.Xna.Framework.Content;
 
@@ -42,6 +42,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public RenderState RenderState { get; } = new RenderState();
         public TextureCollection Textures { get; } = new TextureCollection();
         public DepthStencilBuffer DepthStencilBuffer { get; set; }
+        public VertexDeclaration VertexDeclaration { get; set; }
 
         public void Clear(Color color) { }
         public void Clear(ClearOptions options, Color color, float depth, int stencil) { }
@@ -59,6 +60,23 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget) { }
+
+        public void DrawUserPrimitives<T>(PrimitiveType primitiveType, T[] vertexData, int vertexOffset, int primitiveCount) where T : struct
+        {
+            if (VertexDeclaration == null) throw new InvalidOperationException("A vertex declaration must be set before drawing.");
+        }
+    }
+
+    // The device reads nothing of a vertex's layout here: the elements only have to be given.
+    public struct VertexElement
+    {
+        public VertexElement(short stream, short offset, VertexElementFormat elementFormat,
+            VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex) { }
+    }
+
+    public class VertexDeclaration : GraphicsResource
+    {
+        public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) { GraphicsDevice = graphicsDevice; }
     }
 
     public struct Viewport
@@ -100,6 +118,7 @@ namespace Microsoft.Xna.Framework.Graphics
         public bool AlphaTestEnable { get; set; }
         public bool DepthBufferEnable { get; set; } = true;
         public bool DepthBufferWriteEnable { get; set; } = true;
+        public bool PointSpriteEnable { get; set; }
     }
 
     public sealed class TextureCollection

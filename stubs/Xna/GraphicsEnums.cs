@@ -11,5 +11,9 @@ namespace Microsoft.Xna.Framework.Graphics
     public enum DeviceType { Hardware, Reference, NullReference }
     [Flags] public enum TextureUsage { None = 0, Linear = 1, Tiled = 2, AutoGenerateMipMap = 4 }
     [Flags] public enum QueryUsages { None = 0, Filter = 1 }
+    public enum PrimitiveType { PointList }
+    public enum VertexElementFormat { Vector2, Vector3, Color }
+    public enum VertexElementMethod { Default }
+    public enum VertexElementUsage { Position, Normal, TextureCoordinate, Color }
     public enum ResourceType { DepthStencilBuffer, Texture2D, Texture3D, TextureCube, RenderTarget, VertexBuffer, IndexBuffer }
 }

@@ -24,7 +24,7 @@ namespace OSDaia
                 foreach (Effect effect in mesh.Effects)
                 {
                     effect.CurrentTechnique = effect.Techniques[shadow ? "ShadowMap" : "TextureColorLitMLT_Arr1"];
-                    effect.Parameters["ViewProjection"].SetValue(viewProjection);
+                    effect.Parameters[shadow ? "LightViewProj" : "ViewProjection"].SetValue(viewProjection);
                 }
                 for (int i = 0; i < instanceTransforms.Length; i++)
                 {

@@ -7,8 +7,6 @@ namespace fernEngine.camera
     /// </summary>
     public class Camera
     {
-        protected Game game;
-
         #region Camera Fields
 
         public Matrix view = Matrix.Identity;
@@ -17,11 +15,6 @@ namespace fernEngine.camera
         public Vector3 cameraPosition;
 
         #endregion
-
-        protected Camera(Game game)
-        {
-            this.game = game;
-        }
 
         // keep the frustum in step with view * projection
         protected void UpdateCameraSight()

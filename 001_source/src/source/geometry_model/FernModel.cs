@@ -11,7 +11,6 @@ namespace fernEngine.physics
     public class FernModel : BasicModel
     {
         protected string techniqueName;
-        protected Technique technique;
 
         public FernModel(Game game) : base(game)
         {
@@ -21,7 +20,6 @@ namespace fernEngine.physics
         // the effect's technique carries the enum member's name
         public void TechniqueSelection(Technique tech)
         {
-            technique = tech;
             techniqueName = tech.ToString();
         }
 

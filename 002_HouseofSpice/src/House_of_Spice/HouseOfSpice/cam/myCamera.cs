@@ -5,16 +5,14 @@ using House_of_Spice.GamePlay;
 namespace House_of_Spice.cam
 {
     /// <summary>
-    /// The game camera: looks from cameraPosition at cameraTarget.
+    /// The game camera: looks from cameraPosition at a target.
     /// </summary>
     public class myCamera : Camera
     {
-        public Vector3 cameraTarget;
         public Vector3 cameraUp;
         public Vector3 camVelocity;     // units per second, for the audio listener
 
         public myCamera(Game game, Vector3 position, Vector3 target, Vector3 up)
-            : base(game)
         {
             cameraUp = up;
             camVelocity = Vector3.Zero;
@@ -32,7 +30,6 @@ namespace House_of_Spice.cam
         public void SetView(Vector3 position, Vector3 target)
         {
             cameraPosition = position;
-            cameraTarget = target;
             view = Matrix.CreateLookAt(position, target, cameraUp);
             UpdateCameraSight();
         }

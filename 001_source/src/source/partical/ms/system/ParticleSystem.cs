@@ -17,6 +17,7 @@ namespace fernEngine.partical.ms.system
         ParticleSettings settings = new ParticleSettings();
         Effect particleEffect;
         Texture2D texture;
+        VertexDeclaration vertexDeclaration;
 
         #region Particles
 
@@ -30,6 +31,16 @@ namespace fernEngine.partical.ms.system
             public float RotateSpeed;
             public float StartSize;
             public float EndSize;
+
+            // the particle is its own vertex: (Time, Lifetime) and (RotateSpeed, StartSize, EndSize) as texture coordinates
+            public static readonly VertexElement[] VertexElements =
+            {
+                new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
+                new VertexElement(0, 12, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Normal, 0),
+                new VertexElement(0, 24, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0),
+                new VertexElement(0, 28, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0),
+                new VertexElement(0, 36, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 1),
+            };
         }
 
         Particle[] particles;
@@ -59,6 +70,7 @@ namespace fernEngine.partical.ms.system
         {
             particleEffect = content.Load<Effect>("Effect/ParticleEffect");
             texture = content.Load<Texture2D>(settings.TextureName);
+            vertexDeclaration = new VertexDeclaration(game.GraphicsDevice, Particle.VertexElements);
         }
 
         #endregion
@@ -131,6 +143,25 @@ namespace fernEngine.partical.ms.system
             parameters["StartSize"].SetValue(new Vector2(settings.MinStartSize, settings.MaxStartSize));
             parameters["EndSize"].SetValue(new Vector2(settings.MinEndSize, settings.MaxEndSize));
             parameters["Texture"].SetValue(texture);
+
+            if (activeCount == 0)
+                return;
+
+            // the live particles go to the device as point sprites
+            GraphicsDevice device = game.GraphicsDevice;
+            device.VertexDeclaration = vertexDeclaration;
+            device.RenderState.PointSpriteEnable = true;
+
+            particleEffect.Begin();
+            foreach (EffectPass pass in particleEffect.CurrentTechnique.Passes)
+            {
+                pass.Begin();
+                device.DrawUserPrimitives(PrimitiveType.PointList, particles, 0, activeCount);
+                pass.End();
+            }
+            particleEffect.End();
+
+            device.RenderState.PointSpriteEnable = false;
         }
 
         #endregion
