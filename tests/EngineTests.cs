@@ -18,11 +18,11 @@ public class EngineTests
 {
     static readonly GameTime frame = new GameTime(TimeSpan.Zero, TimeSpan.FromTicks(166667), TimeSpan.Zero, TimeSpan.FromTicks(166667));
 
-    static Game NewGame()
+    static Game NewGame(string contentRoot = "EngineContent")
     {
         Game game = new Game();
         new GraphicsDeviceManager(game);
-        game.Content.RootDirectory = "EngineContent";
+        game.Content.RootDirectory = contentRoot;
         game.Tick();
         return game;
     }
@@ -204,8 +204,7 @@ public class EngineTests
     [Fact]
     public void LiveParticlesGoToTheDeviceAsPointSprites()
     {
-        Game game = NewGame();
-        game.Content.RootDirectory = "Content";
+        Game game = NewGame("Content");
         CustomEffect01 smoke = new CustomEffect01(game, game.Content, new ParticleData { texture = "smoke", max = 4, duration = 1 });
         smoke.SetCamera(Matrix.Identity, Matrix.Identity);
         smoke.Draw(frame);
@@ -223,8 +222,7 @@ public class EngineTests
     [Fact]
     public void GlowCombinesTheBlurIntoItsOwnTarget()
     {
-        Game game = NewGame();
-        game.Content.RootDirectory = "Content";
+        Game game = NewGame("Content");
         GraphicsDevice device = game.GraphicsDevice;
         int width = device.PresentationParameters.BackBufferWidth, height = device.PresentationParameters.BackBufferHeight;
         device.Viewport = new Viewport { Width = width / 2, Height = height / 2, MaxDepth = 1 };   // glow targets at half size
@@ -247,8 +245,7 @@ public class EngineTests
     [Fact]
     public void DebugMessageDrawsEveryAddedLine()
     {
-        Game game = NewGame();
-        game.Content.RootDirectory = "Content";
+        Game game = NewGame("Content");
         DebugMessage debug = new DebugMessage(game.Content, new SpriteBatch(game.GraphicsDevice), game.GraphicsDevice);
         DebugMessage.message = null;
         DebugMessage.Add("enemies 3");
